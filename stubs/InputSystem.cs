@@ -1,0 +1,44 @@
+// A plain stand-in for the Unity engine (UnityEngine.InputSystem), not Unity itself: no devices; the
+// start hands each value to the scripts in a CallbackContext and joins players itself.
+using System;
+
+namespace UnityEngine.InputSystem
+{
+    public class InputAction
+    {
+        public event Action<CallbackContext> performed;
+
+        public struct CallbackContext
+        {
+            readonly object value;
+
+            public CallbackContext(object value) { this.value = value; }
+
+            public T ReadValue<T>() where T : struct => (T)value;
+        }
+    }
+
+    public class PlayerInputManager : MonoBehaviour
+    {
+        public GameObject playerPrefab;
+        public bool joiningEnabled { get; private set; }
+        // Wired by the scene, as Unity's Player Joined Event is in the inspector.
+        public event Action onPlayerJoined;
+
+        public void EnableJoining() { joiningEnabled = true; }
+
+        public void DisableJoining() { joiningEnabled = false; }
+
+        // The engine's join of a new player, e.g. when a new device presses a button.
+        public GameObject JoinPlayer()
+        {
+            if (!joiningEnabled)
+            {
+                return null;
+            }
+            GameObject player = Instantiate(playerPrefab, new Vector3(0, 0, 0), Quaternion.identity);
+            onPlayerJoined?.Invoke();
+            return player;
+        }
+    }
+}
