@@ -122,9 +122,10 @@ public class GameManager : MonoBehaviour
     {
         if (scene == SceneManager.GetSceneByName("SelectNumPlayers"))
         {
-            // Assumes players already holds an entry at index numPlayers - 1; a ninth join would
-            // index past eight slots.
+            // The joined player has just been named "Player " + numPlayers by its Awake; a ninth
+            // join would index past eight slots.
             numPlayers++;
+            players[numPlayers - 1] = GameObject.Find("Player " + numPlayers).GetComponent<PlayerManager>();
             // New player goes to the smaller team, blue on a tie, using the counts read on the
             // last lobby frame.
             if (BlueTeamCnt > RedTeamCnt)

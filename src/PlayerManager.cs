@@ -165,7 +165,7 @@ public class PlayerManager : MonoBehaviour
             // Players picked in the lobby are kept into the next scene; returning to MainMenu
             // destroys them so a new lobby starts empty.
             DontDestroyOnLoad(gameObject);
-            if (startInput > 0 && playerNumber == 1)
+            if (startInput > 0 && playerNumber == 1 && canStartGame)
             {
                 StartGame();
             }
