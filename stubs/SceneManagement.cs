@@ -37,7 +37,11 @@ namespace UnityEngine.SceneManagement
             {
                 return;
             }
-            Engine.objects.RemoveAll(o => !o.persistent);
+            foreach (GameObject old in Engine.objects.Where(o => !o.persistent))
+            {
+                old.destroyed = true;
+            }
+            Engine.objects.RemoveAll(o => o.destroyed);
             int kept = Engine.objects.Count;
             active = new Scene { handle = active.handle + 1, name = pending };
             pending = null;
