@@ -21,18 +21,18 @@ namespace UnityEngine.InputSystem
     public class PlayerInputManager : MonoBehaviour
     {
         public GameObject playerPrefab;
-        public bool joiningEnabled { get; private set; }
+        bool joining;
         // Wired by the scene, as Unity's Player Joined Event is in the inspector.
         public event Action onPlayerJoined;
 
-        public void EnableJoining() { joiningEnabled = true; }
+        public void EnableJoining() { joining = true; }
 
-        public void DisableJoining() { joiningEnabled = false; }
+        public void DisableJoining() { joining = false; }
 
         // The engine's join of a new player, e.g. when a new device presses a button.
         public GameObject JoinPlayer()
         {
-            if (!joiningEnabled)
+            if (!joining)
             {
                 return null;
             }

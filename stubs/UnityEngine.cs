@@ -117,7 +117,7 @@ namespace UnityEngine
 
     public class SpriteRenderer : Component
     {
-        public Color color = Color.white;
+        public Color color;
     }
 
     // A box trigger of its transform's position and localScale.
@@ -165,7 +165,6 @@ namespace UnityEngine
 
         public Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; a = 1; }
 
-        public static Color white => new Color(1, 1, 1);
         public static Color red => new Color(1, 0, 0);
         public static Color green => new Color(0, 1, 0);
         public static Color blue => new Color(0, 0, 1);
