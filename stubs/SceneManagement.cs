@@ -39,7 +39,7 @@ namespace UnityEngine.SceneManagement
             }
             foreach (GameObject old in Engine.objects.Where(o => !o.persistent))
             {
-                old.destroyed = true;
+                Object.Destroy(old);
             }
             Engine.objects.RemoveAll(o => o.destroyed);
             int kept = Engine.objects.Count;
