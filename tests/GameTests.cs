@@ -173,6 +173,7 @@ public class GameTests
         Assert.Equal(2, GameObject.Find("Floor/BlueSide").GetComponent<TrashCounter>().TeamCnt);
         Assert.Equal(0, GameObject.Find("Floor/RedSide").GetComponent<TrashCounter>().TeamCnt);
 
+        Walk(second, 1, 0, 3.2f);
         Press(first.OnStart);
         Frames(0.1f);
         Assert.Equal("GamePlay", ActiveScene);
@@ -200,7 +201,12 @@ public class GameTests
         first.transform.position = second.transform.position = new Vector3(8, 2, 0);
         Frames(0.1f);
         Assert.Equal("Need More Blue Players", GameManager._instance.startTxt.text);
+        Press(first.OnStart);
+        Frames(0.1f);
+        Assert.Equal("SelectNumPlayers", ActiveScene);
 
+        second.transform.position = new Vector3(-8, 2, 0);
+        Frames(0.1f);
         Press(first.OnStart);
         Frames(0.1f);
         Assert.Equal("GamePlay", ActiveScene);
