@@ -64,7 +64,7 @@ public class Buttons : MonoBehaviour
     {
         // Only clears the flag on the persistent GameManager; nothing here restores Time.timeScale
         // or hides the pause menu.
-        GameManager._instance.GetComponent<GameManager>().pauseGame = false;
+        GameManager._instance.pauseGame = false;
     }
     public void OnClick_OpenPausePanel()
     {

@@ -100,18 +100,18 @@ public class GameManager : MonoBehaviour
         else if (BlueTeamCnt > RedTeamCnt + 1)
         {
             startTxt.text = "Need More Red Players";
-            players[0].GetComponent<PlayerManager>().canStartGame = false;
+            players[0].canStartGame = false;
         }
         else if (RedTeamCnt > BlueTeamCnt + 1)
         {
             startTxt.text = "Need More Blue Players";
-            players[0].GetComponent<PlayerManager>().canStartGame = false;
+            players[0].canStartGame = false;
         }
         else
         {
             startTxt.text = "Player 1. Press [START] to Start";
             // Only player 1 is given the right to start the match; unbalanced teams take it back.
-            players[0].GetComponent<PlayerManager>().canStartGame = true;
+            players[0].canStartGame = true;
         }
     }
 
